@@ -196,6 +196,7 @@ public class CardEngine : MonoBehaviour {
 		{
 			StartCoroutine (MyFunction (.5f));
 			DisableButtons (true);
+			SetExtraButtons (true);
 			UpdateBetButton ();
 			if (basePay != 0) {
 				myAudio.PlayOneShot (aTokenCount, myVolume);

@@ -183,6 +183,7 @@ public class CardEngine_BP : MonoBehaviour {
 			
 			StartCoroutine(MyFunction(0.5f));
 			DisableButtons(true);
+			SetExtraButtons(true);
 			UpdateBetButton();
 			
 			

@@ -361,6 +361,7 @@ public class CardEngine_CP : MonoBehaviour
 
             StartCoroutine(GameOverBanner(0.5f));
             DisableButtons(true);
+            SetExtraButtons(true);
             UpdateBetButton();
 
             if (basePay != 0)
