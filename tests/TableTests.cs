@@ -97,6 +97,7 @@ public class TableTests : Play
 	{
 		Launch(0);
 		Hand(32, 5);
+		Assert.Equal((Color32)Color.red, Colour(Find<Text>("3 OF A KIND")));
 		Assert.Equal(145, Tokens);
 		Assert.InRange(int.Parse(Text("Credits")), 146, 159);
 		Do("wait 3");

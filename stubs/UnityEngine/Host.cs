@@ -151,15 +151,8 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) { Wake(child.gameObject); }
 		}
 
-		internal static void Destroy(Object obj)
+		internal static void Destroy(GameObject go)
 		{
-			if (obj is Component c)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-				return;
-			}
-			GameObject go = (GameObject)obj;
 			go.transform.SetParent(null);
 			Unmake(go);
 		}

@@ -25,8 +25,8 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Host.Clone((GameObject)(Object)original); }
-		public static void DestroyImmediate(Object obj) { Host.Destroy(obj); }
-		public static void DontDestroyOnLoad(Object target) { ((target as GameObject) ?? ((Component)target).gameObject).keep = true; }
+		public static void DestroyImmediate(Object obj) { Host.Destroy((GameObject)obj); }
+		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).keep = true; }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
