@@ -27,10 +27,10 @@ namespace UnityEngine
 		static int frame, pendingScene = -1;
 		static double now, fixedNow;
 		static AsyncOperation pendingLoad;
-		internal static bool quitting;
+		static bool quitting;
 
 		public static bool QuitRequested { get; private set; }
-		public static int ActiveScene { get; private set; } = -1;
+		internal static int ActiveScene { get; private set; } = -1;
 
 		/// <summary>Live scene objects, in the order they were made; DontDestroyOnLoad ones first.</summary>
 		public static IEnumerable<GameObject> Live() { return world.ToArray().Where(g => !g.destroyed); }
