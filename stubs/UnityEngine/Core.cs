@@ -125,11 +125,13 @@ namespace UnityEngine
 
 		public void SetTrigger(string name)
 		{
-			parameters[name] = !clips.ContainsKey(name);
-			if (clips.ContainsKey(name))
+			// A trigger with a clip is used up by playing it; one without stays set.
+			bool hasClip = clips.TryGetValue(name, out var clip);
+			parameters[name] = !hasClip;
+			if (hasClip)
 			{
 				playing = name;
-				clipEnd = Time.time + clips[name].length;
+				clipEnd = Time.time + clip.length;
 			}
 		}
 
@@ -152,9 +154,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public bool mute;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 
