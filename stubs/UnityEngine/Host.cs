@@ -119,7 +119,7 @@ namespace UnityEngine
 
 		static void Each(string method)
 		{
-			foreach (Behaviour b in Running(true)) { if (!b.destroyed && b.isActiveAndEnabled) { Call(b, method); } }
+			foreach (Behaviour b in Running(true)) { Call(b, method); }
 		}
 
 		internal static void Call(Component c, string method, object arg = null)
