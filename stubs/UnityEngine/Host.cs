@@ -249,12 +249,7 @@ namespace UnityEngine
 		static void Load(int scene)
 		{
 			pendingScene = -1;
-			foreach (GameObject g in Live())
-			{
-				GameObject root = g;
-				while (root.transform.parent != null) { root = root.transform.parent.gameObject; }
-				if (!root.keep) { Unmake(g); }
-			}
+			foreach (GameObject root in Live().Where(g => g.transform.parent == null && !g.keep)) { Unmake(root); }
 			routines.RemoveAll(r => r.owner.destroyed);
 			loading = true;
 			ActiveScene = scene;
