@@ -213,10 +213,10 @@ public class CardEngine : MonoBehaviour {
 				ResetBet ();
 			} else {DisplayCon.ClearHighLight (); ResetBet (); }
 			// Stops play only when the balance is empty and no winnings are still being counted
-			// in.
+			// in; else the bet can be raised, on those winnings too.
 			if (MyCredits <= 0 && CoinsToAdd == 0) {
 				SetAllButtonsOff ();
-			}
+			} else { btRaiseBet.interactable = true; }
 		}
 	}
 

@@ -207,8 +207,8 @@ public class CardEngine_BP : MonoBehaviour {
 				ResetBet();
 			} else { ResetBet(); }
 			// Controls stay off only when there are no credits left and no winnings are still
-			// counting in.
-			if(MyCredits<=0 && CoinsToAdd==0){ SetAllButtonsOff(); }
+			// counting in; else the bet can be raised, on those winnings too.
+			if(MyCredits<=0 && CoinsToAdd==0){ SetAllButtonsOff(); } else { btRaiseBet.interactable = true; }
 		}
 	}
 
@@ -340,7 +340,7 @@ public class CardEngine_BP : MonoBehaviour {
 		LoadPrefs();
 		// Credits handed in from outside are added and saved; otherwise the stored balance is
 		// used.
-		if(GivenCredits>0){ MyCredits += GivenCredits; SaveCredits(MyCredits); } else { MyCredits = LoadCredits(); }
+		if(GivenCredits>0){ MyCredits = LoadCredits() + GivenCredits; SaveCredits(MyCredits); } else { MyCredits = LoadCredits(); }
 		ResetBet();
 		DoGameOverAnim(true);
 		UpdateBetButton();

@@ -385,8 +385,8 @@ public class CardEngine_CP : MonoBehaviour
                     CoinAudio.Play();
                 }
                 // The challenge bonus is only paid when the bet was the full five tokens, and only
-                // when this winning round reaches the goal. Reaching the goal also starts a new
-                // challenge.
+                // when this winning round reaches the goal. Reaching the goal, at any bet, also
+                // starts a new challenge.
                 if (GoalCount >= Goal2Reach && betAmount == 5)
                 {
                     myAudio.PlayOneShot(aChallenge, myVolume);
@@ -408,6 +408,10 @@ public class CardEngine_CP : MonoBehaviour
                     {
                         CoinsToAdd = (basePay * betAmount);
                     }
+                    if (GoalCount >= Goal2Reach)
+                    {
+                        LoadChallenge(true);
+                    }
                 }
                 ResetBet();
 
@@ -417,10 +421,14 @@ public class CardEngine_CP : MonoBehaviour
                 ResetBet();
             }
             // The buttons are disabled only when no credits remain and no winnings are still
-            // waiting to be counted in.
+            // waiting to be counted in. Otherwise the bet can be raised, on those winnings too.
             if (MyCredits <= 0 && CoinsToAdd == 0)
             {
                 SetAllButtonsOff();
+            }
+            else
+            {
+                btRaiseBet.interactable = true;
             }
         }
     }
@@ -622,7 +630,7 @@ public class CardEngine_CP : MonoBehaviour
         // balance is used as-is.
         if (GivenCredits > 0)
         {
-            MyCredits += GivenCredits;
+            MyCredits = LoadCredits() + GivenCredits;
             SaveCredits(MyCredits);
         }
         else
@@ -1220,7 +1228,7 @@ public class CardEngine_CP : MonoBehaviour
         {
             do
             {
-                newval = UnityEngine.Random.Range(0, (MyChallenges.Count - 1));
+                newval = UnityEngine.Random.Range(0, MyChallenges.Count);
             }
             while (newval == oval);
             needNew = true;

@@ -89,9 +89,12 @@ public class DisplayController_BP : MonoBehaviour
 		{
 			_HLRow(CurrentRowHL, LineItemOff);
 
-			GameObject go = transform.GetChild(CurrentRowHL).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
-			Image img = go.GetComponent<Image>();
-			img.color = HighLightColor;
+			if (CurrentColHL != -1)
+			{
+				GameObject go = transform.GetChild(CurrentRowHL).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
+				Image img = go.GetComponent<Image>();
+				img.color = HighLightColor;
+			}
 
 			CurrentRowHL = -1;
 		}
@@ -100,9 +103,12 @@ public class DisplayController_BP : MonoBehaviour
 		{
 			_HLRow(row, LineItemHI);
 
-			GameObject go = transform.GetChild(row).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
-			Image img = go.GetComponent<Image>();
-			img.color = Color.clear;
+			if (CurrentColHL != -1)
+			{
+				GameObject go = transform.GetChild(row).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
+				Image img = go.GetComponent<Image>();
+				img.color = Color.clear;
+			}
 
 			CurrentRowHL = row;
 		}

@@ -276,7 +276,7 @@ public class Main_Menu : MonoBehaviour
 
 	public void ShowHelpScreen(bool showhide)
 	{
-		if (!HelpScreen.activeInHierarchy)
+		if (HelpScreen.activeInHierarchy != showhide)
 			HelpScreen.SetActive(showhide);
 	}
 	

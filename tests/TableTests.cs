@@ -132,6 +132,15 @@ public class TableTests : Play
 				Assert.Equal(pays == 0 ? "" : "WIN " + pays * h.bet, Text("WonAmount"));
 				if (table > 0) { Assert.Equal(table == 2 ? h.bonusHand ?? h.hand : h.hand, Text("HandNotification")); }
 			}
+			if (table == 1)
+			{
+				DisplayController_BP display = UnityEngine.Object.FindObjectOfType<DisplayController_BP>();
+				display.ClearHighAllHighlights();
+				display.HighLightRow(3);
+				display.HighLightRow(4);
+				Assert.Equal((Color32)Color.blue, Colour(PayRow(3).GetComponent<Image>()));
+				Assert.Equal((Color32)Color.yellow, Colour(PayRow(4).GetComponent<Image>()));
+			}
 			if (table == 0)
 			{
 				UnityEngine.Object.FindObjectOfType<CardEngine>().GameType = 2;
@@ -143,7 +152,7 @@ public class TableTests : Play
 	}
 
 	[Fact]
-	public void LosingTheLastTokenLeavesOnlyTheMenuButton()
+	public void LosingTheLastTokenLeavesOnlyTheMenuButtonAndWinningWithItLetsTheBetBeRaised()
 	{
 		PlayerPrefs.SetInt("TGC", 1);
 		Do("wait 4");
@@ -154,6 +163,29 @@ public class TableTests : Play
 			Assert.Equal("YOU'RE OUT OF TOKENS!\nREFILL TOKENS FROM MAIN MENU", Text("txGameOver"));
 			Assert.All(Host.Live().Select(g => g.GetComponent<Button>()).Where(b => b != null), b => Assert.Equal(b.name == "Menu", b.interactable));
 			PlayerPrefs.SetInt("TGC", 1);
+			Do("MainMenu");
+			Do("Launch " + table);
+			Do("RaiseBet");
+			UnityEngine.Random.InitState(3);
+			foreach (string tap in new[] { "JustCallDoDrawings", "toggleHold 1", "toggleHold 4", "JustCallDoDrawings" }) { Do(tap); }
+			Assert.True(Find<Button>("BetOne").interactable);
+			Do("MainMenu");
+			PlayerPrefs.SetInt("TGC", 1);
+		}
+	}
+
+	[Fact]
+	public void CreditsGivenToATableAreAddedToTheSavedBalance()
+	{
+		Do("wait 4");
+		foreach (int table in new[] { 2, 3 })
+		{
+			Assert.Equal("", Program.Tap("Launch " + table));
+			while (SceneManager.GetActiveScene().name != Scenes.Tables[table]) { Host.Frame(); }
+			if (table == 2) { UnityEngine.Object.FindObjectOfType<CardEngine_BP>().GivenCredits = 50; }
+			else { UnityEngine.Object.FindObjectOfType<CardEngine_CP>().GivenCredits = 50; }
+			Do("wait 0");
+			Assert.Equal(table == 2 ? 200 : 250, Tokens);
 			Do("MainMenu");
 		}
 	}
