@@ -179,11 +179,11 @@ public class CardEngine : MonoBehaviour {
 			DrawAll ();
 			DebugText.text = alphaMyHand;
 			EnableDraws ();
-			FuckStick ();
+			EvaluateHand ();
 		}
 	}
 
-	void FuckStick()
+	void EvaluateHand()
 	{
 		CardsEnabled (!endRound);
 		basePay = Score_Hand ();

@@ -165,7 +165,7 @@ public class CardEngine_BP : MonoBehaviour {
 			DrawAll();
 			EnableDraws();
 
-			FuckStick();
+			EvaluateHand();
 		}
 	}
 
@@ -173,7 +173,7 @@ public class CardEngine_BP : MonoBehaviour {
 	/// Scores the hand after both the deal and the redraw. After the deal it only shows the hand
 	/// name; after the redraw it pays and ends the round.
 	/// </summary>
-	void FuckStick(){
+	void EvaluateHand(){
 		CardsEnabled(!endRound);
 		
 		basePay = CheckForWins();

@@ -328,7 +328,7 @@ public class CardEngine_CP : MonoBehaviour
             DrawAll();
             EnableDraws();
 
-            FuckStick();
+            EvaluateHand();
         }
     }
 
@@ -336,7 +336,7 @@ public class CardEngine_CP : MonoBehaviour
     /// Scores the current hand after each deal. After the first deal it only previews the hand
     /// name. After the second it pays out, advances the challenge and shows the banner.
     /// </summary>
-    void FuckStick()
+    void EvaluateHand()
     {
         CardsEnabled(!endRound);
         basePay = CheckForWins();
@@ -799,7 +799,7 @@ public class CardEngine_CP : MonoBehaviour
                 }
                 ToastText = "-{ ROYAL FLUSH }-";
                 Hand2Highlight = 0;
-                // Values are multiplied by the bet in FuckStick. A royal flush at five tokens pays
+                // Values are multiplied by the bet in EvaluateHand. A royal flush at five tokens pays
                 // 800×5 = 4000, and at four tokens it pays 250×4 = 1000.
                 if (betAmount == 5)
                 {
