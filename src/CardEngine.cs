@@ -194,7 +194,7 @@ public class CardEngine : MonoBehaviour {
 		} 
 		if (endRound) 
 		{
-			StartCoroutine (MyFunction (.5f));
+			StartCoroutine (GameOverBanner (.5f));
 			DisableButtons (true);
 			SetExtraButtons (true);
 			UpdateBetButton ();
@@ -607,7 +607,7 @@ public class CardEngine : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator MyFunction(float delayTime)
+	private IEnumerator GameOverBanner(float delayTime)
 	{
 		yield return new WaitForSeconds (delayTime);
 		// Shows the game over banner only after a completed round; DoGameOverAnim swaps in the

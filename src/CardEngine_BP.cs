@@ -181,7 +181,7 @@ public class CardEngine_BP : MonoBehaviour {
 		if(!endRound && ToastText != string.Empty){ ToastMessage(ToastText, true); myAudio.PlayOneShot(aHand, myVolume); }
 		if(endRound){
 			
-			StartCoroutine(MyFunction(0.5f));
+			StartCoroutine(GameOverBanner(0.5f));
 			DisableButtons(true);
 			SetExtraButtons(true);
 			UpdateBetButton();
@@ -643,7 +643,7 @@ public class CardEngine_BP : MonoBehaviour {
 #endregion
 
 	#region Coroutines
-	IEnumerator MyFunction(float delayTime){
+	IEnumerator GameOverBanner(float delayTime){
 		yield return new WaitForSeconds(delayTime);
 		DoGameOverAnim(firstDraw == false);
 	}
