@@ -78,7 +78,7 @@ public class CardEngine : MonoBehaviour {
 	List<int> deckList;
 	List<string> suitValues;
 	List<int> dealList;
-	List<int> dealList2;
+	List<int> flipList;
 	int[] cardStack;
 	int[] myHand;
 	int[] heldCards;
@@ -222,43 +222,43 @@ public class CardEngine : MonoBehaviour {
 
 
 	/// <summary>
-	/// dealList2 gathers the slots to flip; on a new hand DrawAll refills dealList with all five
+	/// flipList gathers the slots to flip; on a new hand DrawAll refills dealList with all five
 	/// slots for the deal that follows.
 	/// </summary>
 	void StartFlip(bool newhand)
 	{
-		dealList2.AddRange (dealList);
-		dealList2.Sort ();
+		flipList.AddRange (dealList);
+		flipList.Sort ();
 		if (!newhand)
 			InvokeRepeating ("_FlipCards", .2f,  cDrawDelay/2);
 		else{
 			DrawAll ();
-			InvokeRepeating ("_FlipCards2", .2f,  cDrawDelay/2);
+			InvokeRepeating ("_FlipCardsForNewHand", .2f,  cDrawDelay/2);
 		}
 	}
 
 	void _FlipCards()
 	{
-		if (dealList2.Count >= 1) {
-			cDrawingIndex = dealList2 [0]; 
-			dealList2.RemoveAt (0);
+		if (flipList.Count >= 1) {
+			cDrawingIndex = flipList [0]; 
+			flipList.RemoveAt (0);
 
 			GameObject cCard;
 			cCard = CardPanels [cDrawingIndex].transform.Find ("CardImage").gameObject;
 			cCard.GetComponent<Image> ().sprite = CardBackImage;
 		}
 
-		if (dealList2.Count == 0) {
+		if (flipList.Count == 0) {
 			CancelInvoke ("_FlipCards"); isDrawing = true;
 			InvokeRepeating ("DrawNext", .2f, cDrawDelay);
 		}
 	}
 
-	void _FlipCards2()
+	void _FlipCardsForNewHand()
 	{
-		if (dealList2.Count >= 1) {
-			cDrawingIndex = dealList2 [0]; 
-			dealList2.RemoveAt (0);
+		if (flipList.Count >= 1) {
+			cDrawingIndex = flipList [0]; 
+			flipList.RemoveAt (0);
 
 			GameObject cCard;
 			cCard = CardPanels [cDrawingIndex].transform.Find ("CardImage").gameObject;
@@ -267,8 +267,8 @@ public class CardEngine : MonoBehaviour {
 
 		}
 
-		if (dealList2.Count == 0) {
-			CancelInvoke ("_FlipCards2");
+		if (flipList.Count == 0) {
+			CancelInvoke ("_FlipCardsForNewHand");
 			isDrawing = true;
 			endRound = false;
 			// Setting firstDraw back makes NewHand shuffle and deal all five cards again.
@@ -311,7 +311,7 @@ public class CardEngine : MonoBehaviour {
 		DisplayCon.HighLightPanel (9);
 		deckList = new List<int>();
 		dealList = new List<int>();
-		dealList2 = new List<int> ();
+		flipList = new List<int> ();
 		suitValues = new List<string> {"H", "S", "C", "D","-"};
 		myHand = new int[5];
 		cardStack = new int[52];

@@ -81,7 +81,7 @@ public class CardEngine_BP : MonoBehaviour {
 	List<int> deckList;
 	List<string> suitValues;
 	List<int> dealList;
-	List<int> dealList2;
+	List<int> flipList;
 	int[] cardStack;
 	int[] myHand;
 	int[] heldCards;
@@ -214,37 +214,37 @@ public class CardEngine_BP : MonoBehaviour {
 
 	void StartFlip(bool newhand){
 		// Positions still in dealList are the ones to flip face down, in ascending order.
-		dealList2.AddRange(dealList);
-		dealList2.Sort();
+		flipList.AddRange(dealList);
+		flipList.Sort();
 		// false flips only the unheld cards before the redraw. true flips all five and then deals
 		// a new hand.
-		if(!newhand){ InvokeRepeating("_FlipCards", 0.2f, cDrawDelay/2);  } else { DrawAll(); InvokeRepeating("_FlipCards2", 0.2f, cDrawDelay/2); }
+		if(!newhand){ InvokeRepeating("_FlipCards", 0.2f, cDrawDelay/2);  } else { DrawAll(); InvokeRepeating("_FlipCardsForNewHand", 0.2f, cDrawDelay/2); }
 	}
 
 	void _FlipCards(){
-		if(dealList2.Count >= 1){
-			cDrawingIndex = dealList2[0];
-			dealList2.RemoveAt(0);
+		if(flipList.Count >= 1){
+			cDrawingIndex = flipList[0];
+			flipList.RemoveAt(0);
 			GameObject showMe = CardPanels[cDrawingIndex].transform.Find("CardImage").gameObject;
 			showMe.GetComponent<Image>().sprite = CardBackImage;
 		}
-		if(dealList2.Count==0){
+		if(flipList.Count==0){
 			CancelInvoke("_FlipCards");
 			isDrawing = true;
 			InvokeRepeating("DrawNext", 0.2f, cDrawDelay/2);			
 		}
 	}
 
-	void _FlipCards2(){
-		if(dealList2.Count >= 1){
-			cDrawingIndex = dealList2[0];
-			dealList2.RemoveAt(0);
+	void _FlipCardsForNewHand(){
+		if(flipList.Count >= 1){
+			cDrawingIndex = flipList[0];
+			flipList.RemoveAt(0);
 			GameObject showMe = CardPanels[cDrawingIndex].transform.Find("CardImage").gameObject;
 			showMe.GetComponentInChildren<Text>().text = string.Empty;
 			showMe.GetComponent<Image>().sprite = CardBackImage;
 		}
-		if(dealList2.Count==0){
-			CancelInvoke("_FlipCards2");
+		if(flipList.Count==0){
+			CancelInvoke("_FlipCardsForNewHand");
 			isDrawing = true;
 			endRound = false;
 			firstDraw = true;
@@ -279,7 +279,7 @@ public class CardEngine_BP : MonoBehaviour {
 		DisplayRows = DisplayCon.ValidRows();
 		deckList = new List<int>();
 		dealList = new List<int>();
-		dealList2 = new List<int>();
+		flipList = new List<int>();
 		suitValues = new List<string> { "H", "S", "C", "D", "-" };
 		myHand = new int[5];
 		cardStack = new int[52];

@@ -211,7 +211,7 @@ public class CardEngine_CP : MonoBehaviour
     /// Holds a working copy of dealList, used only to turn those positions face down before they
     /// are redealt.
     /// </summary>
-    private List<int> dealList2;
+    private List<int> flipList;
     private int[] cardStack;
     private int[] myHand;
     private int[] heldCards;
@@ -437,8 +437,8 @@ public class CardEngine_CP : MonoBehaviour
     {
         // On the draw, only positions still in dealList are turned face down and redealt. Held
         // cards keep their faces.
-        dealList2.AddRange(dealList);
-        dealList2.Sort();
+        flipList.AddRange(dealList);
+        flipList.Sort();
         if (!newhand)
         {
             InvokeRepeating("_FlipCards", 0.2f, (cDrawDelay / 2f));
@@ -448,21 +448,21 @@ public class CardEngine_CP : MonoBehaviour
             // For a brand-new hand, all five positions are flipped and the HELD labels are cleared
             // before NewHand deals again.
             DrawAll();
-            InvokeRepeating("_FlipCards2", 0.2f, (cDrawDelay / 2f));
+            InvokeRepeating("_FlipCardsForNewHand", 0.2f, (cDrawDelay / 2f));
         }
     }
 
     void _FlipCards()
     {
-        if (dealList2.Count >= 1)
+        if (flipList.Count >= 1)
         {
-            cDrawingIndex = dealList2[0];
-            dealList2.RemoveAt(0);
+            cDrawingIndex = flipList[0];
+            flipList.RemoveAt(0);
             GameObject cardimage = CardPanels[cDrawingIndex].transform.Find("CardImage").gameObject;
             cardimage.GetComponent<Image>().sprite = CardBackImage;
         }
 
-        if (dealList2.Count == 0)
+        if (flipList.Count == 0)
         {
             CancelInvoke("_FlipCards");
             isDrawing = true;
@@ -470,20 +470,20 @@ public class CardEngine_CP : MonoBehaviour
         }
     }
 
-    void _FlipCards2()
+    void _FlipCardsForNewHand()
     {
-        if (dealList2.Count >= 1)
+        if (flipList.Count >= 1)
         {
-            cDrawingIndex = dealList2[0];
-            dealList2.RemoveAt(0);
+            cDrawingIndex = flipList[0];
+            flipList.RemoveAt(0);
             GameObject cardimage = CardPanels[cDrawingIndex].transform.Find("CardImage").gameObject;
             cardimage.GetComponentInChildren<Text>().text = string.Empty;
             cardimage.GetComponent<Image>().sprite = CardBackImage;
         }
 
-        if (dealList2.Count == 0)
+        if (flipList.Count == 0)
         {
-            CancelInvoke("_FlipCards2");
+            CancelInvoke("_FlipCardsForNewHand");
             isDrawing = true;
             endRound = false;
             firstDraw = true;
@@ -527,7 +527,7 @@ public class CardEngine_CP : MonoBehaviour
 
         deckList = new List<int>();
         dealList = new List<int>();
-        dealList2 = new List<int>();
+        flipList = new List<int>();
         suitValues = new List<string> { "H", "S", "C", "D", "-" };
         myHand = new int[5];
         cardStack = new int[52];
