@@ -109,7 +109,7 @@ public class CardEngine_CP : MonoBehaviour
     private int Goal2Reach = 0;
 
     private DateTime EndTime;
-    int oval = 0;
+    int lastChallenge = 0;
     #endregion
 
     #region Speed Controls
@@ -273,7 +273,7 @@ public class CardEngine_CP : MonoBehaviour
             endRound = false;
             isDrawing = true;
             DisableDraws();
-            InvokeRepeating("DrawNext", 0.2f, (cDrawDelay / 2f));
+            InvokeRepeating("DrawNext", 0.2f, cDrawDelay / 2f);
         }
         else
         {
@@ -290,7 +290,7 @@ public class CardEngine_CP : MonoBehaviour
             dealList.RemoveAt(0);
             // handIndex keeps advancing across both deals, so replacement cards come from the same
             // shuffled stack after the first five. At most 10 of the 52 cards are used per hand.
-            myHand[cDrawingIndex] = (cardStack[handIndex]);
+            myHand[cDrawingIndex] = cardStack[handIndex];
             handIndex++;
             ShowCard(cDrawingIndex);
         }
@@ -390,7 +390,7 @@ public class CardEngine_CP : MonoBehaviour
                 if (GoalCount >= Goal2Reach && betAmount == 5)
                 {
                     myAudio.PlayOneShot(aChallenge, myVolume);
-                    WonAmount.text = "WIN " + ((basePay * betAmount)) + " ( +" + CurrentChallenge.Reward + " )";
+                    WonAmount.text = "WIN " + (basePay * betAmount) + " ( +" + CurrentChallenge.Reward + " )";
                     WinTextAnim.SetTrigger("Pulse");
                     if (!FakeHand)
                     {
@@ -402,11 +402,11 @@ public class CardEngine_CP : MonoBehaviour
                 }
                 else
                 {
-                    WonAmount.text = "WIN " + ((basePay * betAmount));
+                    WonAmount.text = "WIN " + (basePay * betAmount);
                     WinTextAnim.SetTrigger("Pulse");
                     if (!FakeHand)
                     {
-                        CoinsToAdd = (basePay * betAmount);
+                        CoinsToAdd = basePay * betAmount;
                     }
                     if (GoalCount >= Goal2Reach)
                     {
@@ -441,14 +441,14 @@ public class CardEngine_CP : MonoBehaviour
         flipList.Sort();
         if (!newhand)
         {
-            InvokeRepeating("_FlipCards", 0.2f, (cDrawDelay / 2f));
+            InvokeRepeating("_FlipCards", 0.2f, cDrawDelay / 2f);
         }
         else
         {
             // For a brand-new hand, all five positions are flipped and the HELD labels are cleared
             // before NewHand deals again.
             DrawAll();
-            InvokeRepeating("_FlipCardsForNewHand", 0.2f, (cDrawDelay / 2f));
+            InvokeRepeating("_FlipCardsForNewHand", 0.2f, cDrawDelay / 2f);
         }
     }
 
@@ -536,7 +536,7 @@ public class CardEngine_CP : MonoBehaviour
         // Identity values 1..52 are written here. ShuffleDeck later permutes them in place.
         for (int i = 0; i < 52; i++)//No Jokers
         {
-            cardStack[i] = (i + 1);
+            cardStack[i] = i + 1;
         }
         txGameOver.GetComponent<Text>().text = "PLACE YOUR BET";
         txGameOver.GetComponent<Text>().fontSize = 123;
@@ -603,7 +603,7 @@ public class CardEngine_CP : MonoBehaviour
     {
         // Checked every physics step. When the saved end time has passed, a new challenge is
         // loaded, and that also resets EndTime into the future.
-        TimeSpan R = EndTime - DateTime.Now;
+        TimeSpan remaining = EndTime - DateTime.Now;
         if (EndTime < DateTime.Now)
         {
             TimeRemain.text = "00:00";
@@ -611,7 +611,7 @@ public class CardEngine_CP : MonoBehaviour
         }
         else
         {
-            TimeRemain.text = R.Minutes.ToString("00") + ":" + R.Seconds.ToString("00");
+            TimeRemain.text = remaining.Minutes.ToString("00") + ":" + remaining.Seconds.ToString("00");
         }
 
         UpdateProgress();
@@ -619,8 +619,9 @@ public class CardEngine_CP : MonoBehaviour
 
     void Start()
     {
-        // oval remembers the last challenge index, so that the next random pick differs from it.
-        oval = PlayerPrefs.GetInt("CGT", -1);
+        // lastChallenge remembers the last challenge index, so that the next random pick differs
+        // from it.
+        lastChallenge = PlayerPrefs.GetInt("CGT", -1);
         myAudio = GetComponent<AudioSource>();//Inittialize AUDIO
         WinTextAnim = WonAmount.GetComponent<Animator>();
         ManagePreferences();//Let's make sure the game has what it needs
@@ -907,7 +908,7 @@ public class CardEngine_CP : MonoBehaviour
             for (int i = 0; i < 5; i++)
             {
                 //Check if card belongs to suite
-                if ((int)myHand[i] - (13 * suite) >= 1 && (int)myHand[i] - (13 * suite) < 14)
+                if (myHand[i] - (13 * suite) >= 1 && myHand[i] - (13 * suite) < 14)
                 {
                     retval = true;
                     continue;
@@ -1088,7 +1089,7 @@ public class CardEngine_CP : MonoBehaviour
     {
         GameSpeed = PlayerPrefs.GetInt("GES", 0);
         // AUD is stored inverted: 0 means muted. A missing key reads as 0, so sound starts muted.
-        Muted = PlayerPrefs.GetInt("AUD", 0) == 0 ? true : false;
+        Muted = PlayerPrefs.GetInt("AUD", 0) == 0;
         SpeakerIcon.sprite = Muted ? SpeakerIcons[0] : SpeakerIcons[1];
         SpeedIcon.sprite = SpeedIcons[GameSpeed];
         myAudio.mute = Muted;
@@ -1192,9 +1193,9 @@ public class CardEngine_CP : MonoBehaviour
     {
         // Delays shrink as GameSpeed rises. For example, speed 0 gives a 0.3 s deal delay, and
         // speed 2 gives 0.1 s.
-        cDrawDelay = (0.1f) * (3 - GameSpeed);
-        AddCoinSpeed = (0.04f) * (3 - GameSpeed);
-        AutoBetDelay = (0.1f) * (3 - GameSpeed);
+        cDrawDelay = 0.1f * (3 - GameSpeed);
+        AddCoinSpeed = 0.04f * (3 - GameSpeed);
+        AutoBetDelay = 0.1f * (3 - GameSpeed);
     }
 
     #endregion
@@ -1203,9 +1204,9 @@ public class CardEngine_CP : MonoBehaviour
     #region TIPS
     private void ShowTip(string message, float closetime)
     {
-        GameObject aTip = Instantiate(TipPrefab) as GameObject;
-        PopupTip tipkick = aTip.GetComponent<PopupTip>();
-        tipkick.DoTip(message, closetime);
+        GameObject aTip = Instantiate(TipPrefab);
+        PopupTip tip = aTip.GetComponent<PopupTip>();
+        tip.DoTip(message, closetime);
     }
     #endregion
     #endregion
@@ -1230,9 +1231,9 @@ public class CardEngine_CP : MonoBehaviour
             {
                 newval = UnityEngine.Random.Range(0, MyChallenges.Count);
             }
-            while (newval == oval);
+            while (newval == lastChallenge);
             needNew = true;
-            oval = newval;
+            lastChallenge = newval;
             GoalCount = 0;
             StartCoroutine(DelayChallenge(1.6f));
         }
@@ -1261,9 +1262,7 @@ public class CardEngine_CP : MonoBehaviour
         // LoadChallenge treats the challenge as expired.
         long.TryParse(PlayerPrefs.GetString("CTS"), out temp);
 
-        DateTime FT = DateTime.FromBinary(temp);
-
-        return FT;//Return Time
+        return DateTime.FromBinary(temp);
     }
 
     void SaveTime(DateTime dt)
