@@ -392,7 +392,7 @@ public class CardEngine_BP : MonoBehaviour {
 	}
 
 	void UpdateBetButton(){
-		Wager.text = (betAmount).ToString();
+		Wager.text = betAmount.ToString();
 		DisplayCon.HighLightColumn(betAmount-1);
 		Credits.text = MyCredits.ToString("n0");
 	}
@@ -665,7 +665,7 @@ public class CardEngine_BP : MonoBehaviour {
 			}
 			AddCoinSpeedVar = AddCoinSpeed;
 		}
-		Credits.text = (MyCredits).ToString("n0");
+		Credits.text = MyCredits.ToString("n0");
 	}
 
 	#region Options
@@ -676,12 +676,12 @@ public class CardEngine_BP : MonoBehaviour {
 	/// <summary>
 	/// A negative stored balance is read as 0.
 	/// </summary>
-	int LoadCredits(){ int result = PlayerPrefs.GetInt("TGC", 0); if(result<0){result = 0;}; return (result); }
+	int LoadCredits(){ int result = PlayerPrefs.GetInt("TGC", 0); if(result<0){result = 0;} return result; }
 
 	void LoadPrefs(){
 		GameSpeed = PlayerPrefs.GetInt("GES", 0);
 		// A stored 0 means muted, and a missing key also reads as 0, so a first run starts muted.
-		Muted = PlayerPrefs.GetInt("AUD", 0)==0 ? true : false;
+		Muted = PlayerPrefs.GetInt("AUD", 0)==0;
 		SpeakerIcon.sprite = Muted ? SpeakerIcons[0] : SpeakerIcons[1];
 		SpeedIcon.sprite = SpeedIcons[GameSpeed];
 		myAudio.mute = Muted;
@@ -748,9 +748,9 @@ public class CardEngine_BP : MonoBehaviour {
 
 	#region Tooltips
 	void ShowTip(string message, float closetime){
-		GameObject newTip = Instantiate(TipPrefab) as GameObject;
-		PopupTip tT = newTip.GetComponent<PopupTip>();
-		tT.DoTip(message, closetime);
+		GameObject newTip = Instantiate(TipPrefab);
+		PopupTip tip = newTip.GetComponent<PopupTip>();
+		tip.DoTip(message, closetime);
 	}
 	#endregion
 }
