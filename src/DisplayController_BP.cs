@@ -71,7 +71,7 @@ public class DisplayController_BP : MonoBehaviour
 			if (x != CurrentRowHL)
 			{
 
-				GameObject go = transform.GetChild(x).gameObject.transform.GetChild(1).gameObject.transform.GetChild(col).gameObject;
+				GameObject go = transform.GetChild(x).GetChild(1).GetChild(col).gameObject;
 				Image img = go.GetComponent<Image>();
 				img.color = hlColor;
 			}
@@ -91,7 +91,7 @@ public class DisplayController_BP : MonoBehaviour
 
 			if (CurrentColHL != -1)
 			{
-				GameObject go = transform.GetChild(CurrentRowHL).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
+				GameObject go = transform.GetChild(CurrentRowHL).GetChild(1).GetChild(CurrentColHL).gameObject;
 				Image img = go.GetComponent<Image>();
 				img.color = HighLightColor;
 			}
@@ -105,7 +105,7 @@ public class DisplayController_BP : MonoBehaviour
 
 			if (CurrentColHL != -1)
 			{
-				GameObject go = transform.GetChild(row).gameObject.transform.GetChild(1).gameObject.transform.GetChild(CurrentColHL).gameObject;
+				GameObject go = transform.GetChild(row).GetChild(1).GetChild(CurrentColHL).gameObject;
 				Image img = go.GetComponent<Image>();
 				img.color = Color.clear;
 			}
