@@ -68,27 +68,27 @@ public class Gradient : BaseMeshEffect
 				{
 					float left = vertexList[0].position.x;
 					float right = vertexList[0].position.x;
-					float tempY = 0f;
+					float tempX = 0f;
 					for (int i = nCount - 1; i >= 1; --i)
 					{
-						tempY = vertexList[i].position.x;
-						if (tempY > right)
+						tempX = vertexList[i].position.x;
+						if (tempX > right)
 						{
-							right = tempY;
+							right = tempX;
 						}
-						else if (tempY < left)
+						else if (tempX < left)
 						{
-							left = tempY;
+							left = tempX;
 						}
 					}
-					float uiElementHeight = 1 / (right - left);
+					float uiElementWidth = 1 / (right - left);
 
 					UIVertex vertex;
 					vertex = new UIVertex();
 					for (int i = 0; i < helper.currentVertCount; ++i)
 					{
 						helper.PopulateUIVertex(ref vertex, i);
-						vertex.color = Color32.Lerp(EndColor, StartColor, ( (vertex.position.x - left) * uiElementHeight) - Offset);
+						vertex.color = Color32.Lerp(EndColor, StartColor, ( (vertex.position.x - left) * uiElementWidth) - Offset);
 						helper.SetUIVertex(vertex, i);
 					}
 				}
