@@ -236,9 +236,7 @@ public class Main_Menu : MonoBehaviour
 
 	private int LoadCredits()
 	{
-		int mc = 0;
-
-		mc = PlayerPrefs.GetInt("TGC", DefaultCredits);
+		int mc = PlayerPrefs.GetInt("TGC", DefaultCredits);
 
 
 		if (mc < 0)
@@ -344,8 +342,8 @@ public class Main_Menu : MonoBehaviour
 	void ShowAlert(string header, string message, float closetime)
 	{
 		GameObject go = Instantiate(DialogPrefab);
-		Popup tm = go.GetComponent<Popup>();
-		tm.DoDialog(header, message, closetime);
+		Popup popup = go.GetComponent<Popup>();
+		popup.DoDialog(header, message, closetime);
 
 	}
 
