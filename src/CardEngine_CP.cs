@@ -398,7 +398,6 @@ public class CardEngine_CP : MonoBehaviour
                         // token per tick.
                         CoinsToAdd = (basePay * betAmount) + CurrentChallenge.Reward;
                     }
-                    LoadChallenge(true);
                 }
                 else
                 {
@@ -408,10 +407,10 @@ public class CardEngine_CP : MonoBehaviour
                     {
                         CoinsToAdd = basePay * betAmount;
                     }
-                    if (GoalCount >= Goal2Reach)
-                    {
-                        LoadChallenge(true);
-                    }
+                }
+                if (GoalCount >= Goal2Reach)
+                {
+                    LoadChallenge(true);
                 }
                 ResetBet();
 
